@@ -45,9 +45,3 @@ public class ItemHandler :MonoBehaviour
         manager.OnPlayClick();
     }
 }
-public enum ItemType
-{
-    part1,
-    part2,
-    part3
-}
