@@ -14,8 +14,9 @@ public class PlayerHandler : MonoBehaviour
             // Through the property, so play restarts.
             GameManager.Instance.Speed = Input.GetTouch(0).deltaPosition.magnitude;
         }
-        transform.Rotate(0, 0, GameManager.Instance.Speed);
-        turned += GameManager.Instance.Speed;
+        float speed = GameManager.Instance.Speed;
+        transform.Rotate(0, 0, speed);
+        turned += speed;
         while (turned >= 360)
         {
             turned -= 360;
