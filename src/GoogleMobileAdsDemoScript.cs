@@ -90,6 +90,10 @@ public class GoogleMobileAdsDemoScript : SingletonMono<GoogleMobileAdsDemoScript
 	{
 		string adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 
+		// Destroy the earlier interstitial before replacing it, so its resources are released.
+		if (interstitial != null)
+			interstitial.Destroy();
+
 		// Create an interstitial.
 		interstitial = new InterstitialAd(adUnitId);
 

@@ -64,6 +64,14 @@ namespace GoogleMobileAds.Api
         }
 
         /// <summary>
+        /// Releases the ad: it is no longer ready and can't be shown.
+        /// </summary>
+        public void Destroy()
+        {
+            loaded = false;
+        }
+
+        /// <summary>
         /// Uses the ad up: raises OnAdOpening, then what the ad plays, then OnAdClosed.
         /// </summary>
         protected void Play(Action playing)
