@@ -260,7 +260,6 @@ public class GameManager : SingletonMono<GameManager>
     {
         currentTime = totalTime;
         isPlay = true;
-        currentTime = totalTime;
     }
 
     private float friction;
