@@ -119,7 +119,7 @@ public class GoogleMobileAdsDemoScript : SingletonMono<GoogleMobileAdsDemoScript
 
 		// Register for ad events.
 		nativeExpressAdView.OnAdLoaded += HandleNativeExpressAdLoaded;
-		nativeExpressAdView.OnAdFailedToLoad += HandleNativeExpresseAdFailedToLoad;
+		nativeExpressAdView.OnAdFailedToLoad += HandleNativeExpressAdFailedToLoad;
 		nativeExpressAdView.OnAdOpening += HandleNativeExpressAdOpened;
 		nativeExpressAdView.OnAdClosed += HandleNativeExpressAdClosed;
 		nativeExpressAdView.OnAdLeavingApplication += HandleNativeExpressAdLeftApplication;
@@ -235,7 +235,7 @@ public class GoogleMobileAdsDemoScript : SingletonMono<GoogleMobileAdsDemoScript
 		print("HandleNativeExpressAdAdLoaded event received");
 	}
 
-	public void HandleNativeExpresseAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
+	public void HandleNativeExpressAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
 	{		
 		print("HandleNativeExpressAdFailedToReceiveAd event received with message: " + args.Message);
 	}
